@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PersistentStartObject : MonoBehaviour 
+{
+	void Start () 
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+}
