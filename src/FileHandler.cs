@@ -8,7 +8,6 @@
 using UnityEngine;
 using System.IO;
 using System.Text;
-using SimpleJSON;
 
 
 public class FileHandler : MonoBehaviour {
@@ -47,6 +46,7 @@ public class FileHandler : MonoBehaviour {
 		PlayerPrefs.SetInt ("showFPS", showFPS ? 1 : 0);
 		PlayerPrefs.SetInt ("rightHanded", rightHanded ? 1 : 0);
 		PlayerPrefs.SetInt ("levels", levels);
+		PlayerPrefs.SetInt ("revives", revives);
 		PlayerPrefs.Save ();
 	}
 
@@ -58,6 +58,7 @@ public class FileHandler : MonoBehaviour {
 		MainScript.Instance.SetFPS				(PlayerPrefs.GetInt ("showFPS")			==1 ? true : false);
 		MainScript.Instance.SetRightHanded		(PlayerPrefs.GetInt ("rightHanded")		==1 ? true : false);
 		MainScript.Instance.unlockedLevels = PlayerPrefs.GetInt ("levels");
+		MainScript.Instance.SetRevives			(PlayerPrefs.GetInt ("revives"));
 	}
 
 	public int[] GetLevelStats (int levelNum) {

@@ -58,6 +58,7 @@ public class MainScript : MonoBehaviour {
 	public Texture touchPadTexture;
 	private float durationActive;
 	private int orbCountTop, levelTimeTop;
+	public int orbCount, orbTotal;
 
 	private static MainScript instance;
 	public static MainScript Instance {
@@ -196,6 +197,9 @@ public class MainScript : MonoBehaviour {
 		if (nextLevel.levelNumber>unlockedLevels) {
 			unlockedLevels = nextLevel.levelNumber;
 		}
+		FileHandler.Instance.SaveLevelStats (nextLevel.levelNumber-1, (int)durationActive, orbCount, orbCount==orbTotal ? 3 : orbCount*2>=orbTotal ? 2 : 1);
+		FileHandler.Instance.SaveNewDataFile ();
+		UIController.Instance.OnGameEvent ("LevelComplete");
 	}
 
 	public void SetVolume (bool isOn) {

@@ -56,18 +56,21 @@ public class PowerBarGUI : UIComponent {
 		GameObject go = GetChildGameObject("_panel[livesPanel]", 0);
 		UIPanel panel = go.AddComponent<UIPanel>();
 		panel.InitializePanel("livesPanel", "", livesPanel.texture, livesPanel.posRatio + offset, livesPanel.sizRatio, scaleMode);	
+		AddUIChild(panel);
 		}
 		
 		{
 		GameObject go = GetChildGameObject("_panel[livesLabel]", 1);
 		UIPanel panel = go.AddComponent<UIPanel>();
 		panel.InitializePanel("livesLabel", "5", livesLabel.texture, livesLabel.posRatio + offset, livesLabel.sizRatio, scaleMode);
+		AddUIChild(panel);
 		}
 		
 		{
 		GameObject go = GetChildGameObject("_panel[lightningIcon]", 2);
 		UIPanel panel = go.AddComponent<UIPanel>();
 		panel.InitializePanel("lightningIcon", "", lightningIcon.texture, lightningIcon.posRatio + offset, lightningIcon.sizRatio, scaleMode);
+		AddUIChild(panel);
 		}
 			
 		{
@@ -99,7 +102,7 @@ public class PowerBarGUI : UIComponent {
 	}
 	
 	public void SetLives(int count){
-		
+		(GetUIComponentInChildren("livesLabel") as UIPanel).SetText(""+count);
 	}
 	
 	void LateUpdate () {

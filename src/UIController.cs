@@ -104,6 +104,7 @@ public class UIController : UIComponent {
 		
         case "[main][shop]":
             SetCurrentFrame("Connect");
+            PurchaseHandler.Instance.QueryInventory();
             break;
 
         case "[main][exit]":
@@ -178,12 +179,15 @@ public class UIController : UIComponent {
             break;
 
         case "[shop][revive_2]":
+            PurchaseHandler.Instance.Purchase("revive_2");
             break;
 		
         case "[shop][revive_5]":
+            PurchaseHandler.Instance.Purchase("revive_5");
             break;
 
         case "[shop][revive_10]":
+            PurchaseHandler.Instance.Purchase("revive_10");
             break;
 			
         case "[shop][back]":
@@ -226,6 +230,7 @@ public class UIController : UIComponent {
 
         case "[menu][shop]":
             SetCurrentFrame("Connect");
+            PurchaseHandler.Instance.QueryInventory();
             break;
 			
         case "[menuexit][yes]":
@@ -259,6 +264,7 @@ public class UIController : UIComponent {
 			
         case "[levelfailed][failshop]":
             SetCurrentFrame("Connect");
+            PurchaseHandler.Instance.QueryInventory();
             break;
 
 
