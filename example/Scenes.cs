@@ -155,6 +155,8 @@ public static class Scenes
     static void Intro()
     {
         Common("Level01", 0, Vector2.zero);
+        // The intro's player rests in place; with no contacts in the physics, no gravity stands in for its ground.
+        GameObject.FindWithTag("Player").rigidbody2D.gravityScale = 0f;
         var ui = UI(false, "Main>Exit Levels>Main Settings>Main About>Main Exit>Main Rate>Main Connect>Main Shop>Main NoShop>Main", t => {
             Frame(t, "Main", Row(0.35f, "Play").Concat(Row(0.6f, "Shop", "Settings", "About")).Concat(Row(0.85f, "Giftiz", "Exit")).ToArray(),
                 A(Toggle("Volume", "volume", 0.9f, 0.1f)));

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class PurchaseHandler : MonoBehaviour 
 {
@@ -16,6 +17,13 @@ public class PurchaseHandler : MonoBehaviour
 
 	public void QueryInventory()
 	{
+		StartCoroutine(AnswerInventory());
+	}
+
+	// The store answers on a later frame, while the UI shows Connect.
+	IEnumerator AnswerInventory()
+	{
+		yield return null;
 		UIController.Instance.OnGameEvent(Store.QueryInventory().Length > 0 ? "inventorySucceeded" : "inventoryFailed");
 	}
 

@@ -37,6 +37,7 @@ namespace UnityEngine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal float resumeAt;
+		internal int frame;
 	}
 
 	public sealed class WaitForSeconds {

@@ -13,6 +13,7 @@ namespace UnityEngine {
 		internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static string pendingLevel;
 		internal static bool quitRequested;
+		static int frameCount;
 		static int hold;
 		static List<Component> pending = new List<Component>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
@@ -84,7 +85,7 @@ namespace UnityEngine {
 					for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType) {
 						bool engine = t.Assembly == typeof(Component).Assembly;
 						foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-							if (!engine && (!f.IsPublic || f.IsInitOnly || f.IsNotSerialized)) continue;
+							if (!engine && (!f.IsPublic || f.IsInitOnly)) continue;
 							f.SetValue(pair.Value, Map(f.GetValue(from), map));
 						}
 					}
@@ -176,6 +177,7 @@ namespace UnityEngine {
 		static bool Advance(Coroutine co) {
 			if (!co.routine.MoveNext()) return false;
 			co.resumeAt = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : Time.time;
+			co.frame = frameCount;
 			return true;
 		}
 
@@ -188,6 +190,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Frame() {
+			frameCount++;
 			List<Behaviour> starting;
 			while ((starting = Running().Where(b => !b.started).ToList()).Count > 0)
 				foreach (Behaviour b in starting) { b.started = true; Invoke(b, "Start"); }
@@ -199,7 +202,7 @@ namespace UnityEngine {
 			Time.time += Time.deltaTime;
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.owner.destroyed) coroutines.Remove(co);
-				else if (co.owner.enabled && Time.time >= co.resumeAt && !Advance(co)) coroutines.Remove(co);
+				else if (co.owner.enabled && co.frame < frameCount && Time.time >= co.resumeAt && !Advance(co)) coroutines.Remove(co);
 			}
 			Broadcast("LateUpdate");
 			Input.EndFrame();

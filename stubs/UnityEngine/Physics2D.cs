@@ -6,7 +6,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, mass = 1;
+        public float angularVelocity, mass = 1, gravityScale = 1;
         internal Vector2 force;
         public void AddForce(Vector2 f) => force += f;
     }
@@ -105,7 +105,7 @@ namespace UnityEngine
             foreach (var go in Engine.LiveObjects())
                 foreach (var b in go.GetComponents<Rigidbody2D>())
                 {
-                    b.velocity += (gravity + b.force / b.mass) * dt;
+                    b.velocity += (gravity * b.gravityScale + b.force / b.mass) * dt;
                     b.force = Vector2.zero;
                     var t = b.transform;
                     t.position += new Vector3(b.velocity.x * dt, b.velocity.y * dt, 0);
