@@ -27,6 +27,8 @@ public class PlinkController : BaseEntity {
 	}
 
 	void FixedUpdate () {
+		// A checkpoint still busy with its last spawn respawns the player once it is free.
+		if (isDead && HasLives ()) lastCheckpoint.Respawn ();
 		if (!isGrowing) return;
 		transform.localScale = transform.localScale * 0.9f + fullScale * 0.1f;
 		if ((transform.localScale - fullScale).magnitude < 0.01f) {
@@ -67,6 +69,7 @@ public class PlinkController : BaseEntity {
 
 	public void Jump () {
 		float strength = launch.magnitude / launchForce;
+		path.ClearPath ();
 		if (HasLink (Link.Lock) || energy <= 0f || strength == 0f) return;
 		// Not locked, so every link left is a Hold or Move link.
 		foreach (LinkRef lR in new List<LinkRef> (links)) {
@@ -75,7 +78,6 @@ public class PlinkController : BaseEntity {
 		rigidbody2D.AddForce (launch);
 		AddEnergy (-0.25f * strength);
 		launch = Vector2.zero;
-		path.ClearPath ();
 	}
 
 	public void SetVelocity (Vector2 v, float ratio) {
