@@ -66,6 +66,7 @@ public class GUITextButton : MonoBehaviour {
 	void TryClick(Vector3 pos){
 		// Compares this object's collider with the collider under the tapped world point, so only
 		// a tap on this text starts the ending.
+		pos.z = -Camera.main.transform.position.z;
 		if(collider2D == Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(pos))){
 			state =	State.Ending;
 		}
