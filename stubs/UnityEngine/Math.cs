@@ -12,7 +12,6 @@ namespace UnityEngine
         public static Vector2 up => new Vector2(0, 1);
         public static Vector2 down => new Vector2(0, -1);
         public static Vector2 right => new Vector2(1, 0);
-        public static Vector2 left => new Vector2(-1, 0);
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => Mathf.Sqrt(sqrMagnitude);
         public Vector2 normalized { get { var v = this; v.Normalize(); return v; } }
@@ -43,7 +42,6 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => Mathf.Sqrt(sqrMagnitude);
@@ -178,8 +176,6 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
-        public static Color operator +(Color c, Color o) => new Color(c.r + o.r, c.g + o.g, c.b + o.b, c.a + o.a);
     }
 
     public struct Rect
@@ -200,7 +196,6 @@ namespace UnityEngine
     {
         public const float PI = System.MathF.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
         public static float Abs(float f) => System.Math.Abs(f);
-        public static int Abs(int i) => System.Math.Abs(i);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
@@ -212,10 +207,6 @@ namespace UnityEngine
         public static float Sqrt(float f) => System.MathF.Sqrt(f);
         public static float Round(float f) => System.MathF.Round(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static float Clamp01(float v) => Clamp(v, 0, 1);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static bool Approximately(float a, float b) =>
-            Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1e-37f);
     }
 
     public static class Random
@@ -223,6 +214,5 @@ namespace UnityEngine
         static readonly System.Random rng = new System.Random();
         public static float value => (float)rng.NextDouble();
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
-        public static float Range(float min, float max) => min + (max - min) * value;
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
         Vector3[] points = new Vector3[0];
         public float startWidth = 1, endWidth = 1;
         public Color startColor = new Color(1, 1, 1), endColor = new Color(1, 1, 1);
-        public int positionCount => points.Length;
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
         public void SetVertexCount(int count) => System.Array.Resize(ref points, count);
