@@ -131,14 +131,7 @@ namespace UnityEngine {
 		internal static void DestroyNow(Object obj) {
 			if (!obj) return;
 			if (obj is GameObject go) {
-				List<Transform> tree = go.transform.Tree().ToList();
-				foreach (Transform t in tree) foreach (Component c in t.gameObject.components.ToArray()) if (c.awoken) Invoke(c, "OnDestroy");
-				go.transform.parent = null;
-				foreach (Transform t in tree) {
-					t.gameObject.destroyed = true;
-					t.gameObject.components.ForEach(c => c.destroyed = true);
-					all.Remove(t.gameObject);
-				}
+				DestroyTrees(new List<GameObject> { go });
 			} else if (obj is Component c && !(c is Transform)) {
 				if (c.awoken) Invoke(c, "OnDestroy");
 				c.destroyed = true;
@@ -146,14 +139,20 @@ namespace UnityEngine {
 			}
 		}
 
-		static void DestroyAll(Func<GameObject, bool> which) {
-			List<GameObject> roots = all.Where(g => !g.destroyed && g.transform.parent == null && which(g)).ToList();
-			foreach (GameObject g in roots) foreach (Transform t in g.transform.Tree()) foreach (Component c in t.gameObject.components.ToArray()) if (c.awoken) Invoke(c, "OnDestroy");
-			foreach (GameObject g in roots) foreach (Transform t in g.transform.Tree()) {
+		// OnDestroy reaches every object of the trees while all of them can still be found; then they go.
+		static void DestroyTrees(List<GameObject> roots) {
+			List<Transform> tree = roots.SelectMany(g => g.transform.Tree()).ToList();
+			foreach (Transform t in tree) foreach (Component c in t.gameObject.components.ToArray()) if (c.awoken) Invoke(c, "OnDestroy");
+			roots.ForEach(g => g.transform.parent = null);
+			foreach (Transform t in tree) {
 				t.gameObject.destroyed = true;
 				t.gameObject.components.ForEach(c => c.destroyed = true);
 				all.Remove(t.gameObject);
 			}
+		}
+
+		static void DestroyAll(Func<GameObject, bool> which) {
+			DestroyTrees(all.Where(g => !g.destroyed && g.transform.parent == null && which(g)).ToList());
 		}
 
 		internal static void Load(string name) {
