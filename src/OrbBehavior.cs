@@ -12,7 +12,7 @@ public class OrbBehavior : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D (Collider2D other) {
-		if (isCollected || (other.gameObject.tag != "Player" && other.GetComponent<PlinkController> () == null)) return;
+		if (isCollected || other.GetComponent<PlinkController> () == null) return;
 		isCollected = true;
 		MainScript main = MainScript.Instance;
 		main.orbCount++;

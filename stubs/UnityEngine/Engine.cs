@@ -162,7 +162,6 @@ namespace UnityEngine {
 				return;
 			}
 			DestroyAll(g => !g.keep && !g.isPrefab);
-			coroutines.RemoveAll(r => r.owner.destroyed);
 			Application.loadedLevelName = name;
 			Held(() => { build(); return 0; }, x => { });
 		}
