@@ -44,6 +44,9 @@ public class SpawnPoint : BaseEntity {
         spawnPos = transform.position + transform.up;
 
         resetEntities = new List<ResetableBehavior>();
+        foreach (ResetableBehavior rB in FindObjectsOfType(typeof(ResetableBehavior))) {
+            AddResetEntity(rB);
+        }
         camControl = Camera.main.GetComponent<CameraController>();
 
         Transform collider = GetComponentInChildren<BoxCollider2D>().transform;

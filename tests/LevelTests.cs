@@ -115,8 +115,6 @@ public class LevelTests : GameTest {
 		box.size = new Vector2(2f, 2f);
 		var crate = new GameObject("Crate").AddComponent<ResetableBehavior>();
 		crate.transform.position = new Vector3(2f, 2f, 0f);
-		EngineHost.Step();
-		cp.AddResetEntity(crate);
 
 		h.Run("drag 0.8 0.4");
 		Assert.True(Energy < 1f);
