@@ -129,19 +129,32 @@ public class DeviceTests : GameTest {
 		Assert.Equal(DoorBehavior.State.Open, d.state); Assert.True(d.transform.FindChild("Origin1").localScale.y < 0.5f);
 	}
 
+	// A death ray at x from its start point to its end point (given from the ray).
+	static DeathRay Ray(float x, float sx, float sy, float ex, float ey) {
+		var g = O("Ray", x, 0); T(O("Collider", 0, 0.5f, O("Origin", 0, 0, g)));
+		O("StartPoint", sx, sy, g, typeof(ParticleSystem)); O("EndPoint", ex, ey, g, typeof(ParticleSystem)); O("DamageParticles", 0, 0, g, typeof(ParticleSystem));
+		var r = g.AddComponent<DeathRay>(); r.clip = Clip();
+		return r;
+	}
+
 	[Fact] // 14: a death ray kills while on, not while off
 	public void Job14_DeathRay() {
 		DeathRay r = null;
-		Scene(() => {
-			var g = O("Ray", 4, 0); T(O("Collider", 0, 0.5f, O("Origin", 0, 0, g)));
-			O("StartPoint", 0, 0, g, typeof(ParticleSystem)); O("EndPoint", 0, 4, g, typeof(ParticleSystem)); O("DamageParticles", 0, 0, g, typeof(ParticleSystem));
-			r = g.AddComponent<DeathRay>(); r.clip = Clip();
-		});
+		Scene(() => r = Ray(4, 0, 0, 0, 4));
 		Step(); PPos = new Vector3(4, 2, 0); StepSeconds(0.5f);
 		Assert.Equal(5, Lives);
 		PPos = Vector3.zero; r.SetPower(true); StepSeconds(0.5f);
 		PPos = new Vector3(4, 2, 0); Step(2);
 		Assert.Equal(4, Lives);
+	}
+
+	[Fact] // 14: a ray laid along x kills near its far end, and not beside it
+	public void Job14_DeathRayLaidSideways() {
+		DeathRay r = null;
+		Scene(() => r = Ray(0, -4, 0, 4, 0), 0, 0, 5);
+		Step(); r.SetPower(true); StepSeconds(0.5f);
+		PPos = new Vector3(0, 2, 0); Step(2); Assert.Equal(5, Lives);
+		PPos = new Vector3(3, 0, 0); Step(2); Assert.Equal(4, Lives);
 	}
 
 	[Fact] // 14: a force lift carries the player held in it to its end

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: 2D bodies, axis-aligned box and circle colliders, overlap messages.
+// Part of the engine stand-in: 2D bodies, box colliders turned with their transform, circle colliders, overlap messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,8 +15,18 @@ namespace UnityEngine
     {
         public bool isTrigger;
         internal virtual bool Round => false;
-        // Half extents of the box; for a circle both are its radius.
+        // Half extents of the box along its right and up; for a circle both are its radius.
         internal virtual Vector2 Half => Vector2.zero;
+
+        // A world point in the box's turned frame, from its centre.
+        Vector2 Local(Vector2 p)
+        {
+            Vector2 d = p - (Vector2)transform.position;
+            return new Vector2(Vector2.Dot(d, transform.right), Vector2.Dot(d, transform.up));
+        }
+
+        // Half the box's width measured along a world axis.
+        float Reach(Vector2 axis) => Half.x * Mathf.Abs(Vector2.Dot(transform.right, axis)) + Half.y * Mathf.Abs(Vector2.Dot(transform.up, axis));
 
         internal Rigidbody2D Body()
         {
@@ -30,18 +40,24 @@ namespace UnityEngine
 
         internal bool Contains(Vector2 p)
         {
-            Vector2 d = p - (Vector2)transform.position, h = Half;
-            return Round ? d.sqrMagnitude <= h.x * h.x : Mathf.Abs(d.x) <= h.x && Mathf.Abs(d.y) <= h.y;
+            Vector2 d = p - (Vector2)transform.position, h = Half, l = Local(p);
+            return Round ? d.sqrMagnitude <= h.x * h.x : Mathf.Abs(l.x) <= h.x && Mathf.Abs(l.y) <= h.y;
         }
 
         internal bool Overlaps(Collider2D o)
         {
             if (Round && !o.Round) return o.Overlaps(this);
             Vector2 p = transform.position, q = o.transform.position, h = Half, k = o.Half;
-            if (!Round && !o.Round) return Mathf.Abs(p.x - q.x) < h.x + k.x && Mathf.Abs(p.y - q.y) < h.y + k.y;
             if (Round) return (p - q).sqrMagnitude < (h.x + k.x) * (h.x + k.x);
-            var c = new Vector2(Mathf.Clamp(q.x, p.x - h.x, p.x + h.x), Mathf.Clamp(q.y, p.y - h.y, p.y + h.y));
-            return (q - c).sqrMagnitude < k.x * k.x;
+            if (o.Round)
+            {
+                Vector2 l = Local(q), c = new Vector2(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y));
+                return (l - c).sqrMagnitude < k.x * k.x;
+            }
+            // Two boxes overlap when no axis of either separates them.
+            foreach (Vector2 n in new Vector2[] { transform.right, transform.up, o.transform.right, o.transform.up })
+                if (Mathf.Abs(Vector2.Dot(q - p, n)) >= Reach(n) + o.Reach(n)) return false;
+            return true;
         }
     }
 
