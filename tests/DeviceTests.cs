@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static UnityEngine.EngineHost;
@@ -9,7 +8,7 @@ using static UnityEngine.EngineHost;
 public class DeviceTests : GameTest {
 	const PoweredEntity.Power On = PoweredEntity.Power.On;
 	PlinkController P; CameraController Cam; MainScript MS;
-	int Lives => (int)typeof(PlinkController).GetField("lives", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(P);
+	int Lives => (int)Host.Get(P, "lives");
 	Vector3 PPos { get => P.transform.position; set => P.transform.position = value; }
 	Vector2 PVel { get => P.rigidbody2D.velocity; set => P.rigidbody2D.velocity = value; }
 

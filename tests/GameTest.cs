@@ -17,6 +17,15 @@ public abstract class GameTest : IDisposable {
 	// Ends the run, as quitting the game does, and starts the next launch with the same saved prefs.
 	protected void Relaunch() { EngineHost.Quit(); }
 
+	// What the action writes to the console.
+	protected static string Out(Action a) {
+		TextWriter old = Console.Out;
+		var w = new StringWriter();
+		Console.SetOut(w);
+		try { a(); } finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+
 	public void Dispose() {
 		EngineHost.Quit();
 		File.Delete(prefsPath);

@@ -1,7 +1,6 @@
 // The level jobs (aim and launch, checkpoints, hazards and lives, revive, orbs and level complete,
 // pause menu, shop), played through the example's scenes as a user plays them.
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -287,12 +286,9 @@ public class LevelTests : GameTest {
 	public void Job07_ShopSellsRevivesOnlyWhenPaid() {
 		var h = new Host();
 		h.Start();
-		var log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		Console.SetOut(log);
-		try { h.Run("click Shop"); } finally { Console.SetOut(stdout); }
+		string log = Out(() => h.Run("click Shop"));
 		// The store is asked while Connect shows, and its answer shows the Shop.
-		Assert.Matches(@"(?i)\[main\]\[shop\][\s\S]*OnGameEvent\(inventorySucceeded\)", log.ToString());
+		Assert.Matches(@"(?i)\[main\]\[shop\][\s\S]*OnGameEvent\(inventorySucceeded\)", log);
 		Assert.Equal("Shop", Host.CurrentFrame());
 		h.Run("click revive_5");
 		Assert.Equal("Main", Host.CurrentFrame());

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -17,14 +16,6 @@ public class MenuTests : GameTest {
 
 	static int P(string key) { return PlayerPrefs.GetInt(key); }
 	static string Tex(string ui) { return Host.Visible(ui)?.guiTexture.texture.name; }
-
-	static string Out(Action a) {
-		TextWriter old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { a(); } finally { Console.SetOut(old); }
-		return w.ToString();
-	}
 
 	// Job 1: a first launch saves the defaults and shows Main only once the intro has run; a second keeps them.
 	[Fact]

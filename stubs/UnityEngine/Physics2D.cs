@@ -26,7 +26,11 @@ namespace UnityEngine
         }
 
         // Half the box's width measured along a world axis.
-        float Reach(Vector2 axis) => Half.x * Mathf.Abs(Vector2.Dot(transform.right, axis)) + Half.y * Mathf.Abs(Vector2.Dot(transform.up, axis));
+        float Reach(Vector2 axis)
+        {
+            Vector2 h = Half;
+            return h.x * Mathf.Abs(Vector2.Dot(transform.right, axis)) + h.y * Mathf.Abs(Vector2.Dot(transform.up, axis));
+        }
 
         internal Rigidbody2D Body()
         {
@@ -40,8 +44,10 @@ namespace UnityEngine
 
         internal bool Contains(Vector2 p)
         {
-            Vector2 d = p - (Vector2)transform.position, h = Half, l = Local(p);
-            return Round ? d.sqrMagnitude <= h.x * h.x : Mathf.Abs(l.x) <= h.x && Mathf.Abs(l.y) <= h.y;
+            Vector2 h = Half;
+            if (Round) return (p - (Vector2)transform.position).sqrMagnitude <= h.x * h.x;
+            Vector2 l = Local(p);
+            return Mathf.Abs(l.x) <= h.x && Mathf.Abs(l.y) <= h.y;
         }
 
         internal bool Overlaps(Collider2D o)
