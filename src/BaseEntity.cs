@@ -66,8 +66,8 @@ public class BaseEntity : ColliderCallback
 	public virtual void ReleaseLink(BaseEntity bE) { }
 
 	// Audio
-	private AudioFader audioFaderOn;
-	private AudioFader audioFaderOff;
+	private Dictionary<string, AudioFader> audioFaderOn = new Dictionary<string, AudioFader>();
+	private Dictionary<string, AudioFader> audioFaderOff = new Dictionary<string, AudioFader>();
 
 	private Dictionary<string, AudioSource> audioDic = new Dictionary<string, AudioSource>();
 	protected void PlayAudio(AudioClip clip, bool loop, float volume, float pitch)
@@ -108,9 +108,9 @@ public class BaseEntity : ColliderCallback
 		source.Play();
 
 		// Start Fade-In
-		if(audioFaderOn != null) return;
-		audioFaderOn = gameObject.AddComponent<AudioFader>();
-		audioFaderOn.Initialize(source, 0.5f, 0f, volume);
+		if(audioFaderOn.ContainsKey(clip.name) && audioFaderOn[clip.name] != null) return;
+		audioFaderOn[clip.name] = gameObject.AddComponent<AudioFader>();
+		audioFaderOn[clip.name].Initialize(source, 0.5f, 0f, volume);
 	}
 
 	protected void StopAudio(AudioClip clip)
@@ -121,9 +121,9 @@ public class BaseEntity : ColliderCallback
 		if(source == null) return;
 
 		// Start FadeOut
-		if(audioFaderOff != null) return;
-		audioFaderOff = gameObject.AddComponent<AudioFader>();
-		audioFaderOff.Initialize(source, 1f, source.volume, 0f);
+		if(audioFaderOff.ContainsKey(clip.name) && audioFaderOff[clip.name] != null) return;
+		audioFaderOff[clip.name] = gameObject.AddComponent<AudioFader>();
+		audioFaderOff[clip.name].Initialize(source, 1f, source.volume, 0f);
 	}
 
 	protected void PlayNewAudio(AudioClip clip, float volume, float pitch)

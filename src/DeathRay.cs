@@ -73,7 +73,7 @@ public class DeathRay : PoweredEntity
 		// Test to See if Turned On
 		if(!IsOn() || collider.gameObject != plink.gameObject) return;
 
-		if(type == Type.OnEnter) 
+		if(type == Type.OnEnter || (type == Type.OnStay && justTurnedOn)) 
 		{
 			plink.Kill();
 

@@ -108,7 +108,7 @@ public class DoorBehavior : PoweredEntity
 
 	public override void OnTriggerEvent(Type type, Collider2D mCollider, Collider2D collider)
 	{
-		if(type == Type.OnStay)
+		if(type == Type.OnStay && collider.gameObject == ballController.gameObject)
 		{
 			// close enough
 			if(origin1.localScale.y > 1.55f)

@@ -1,7 +1,7 @@
 /*
  * Fades a renderer's material out while the Player-tagged object is inside its 2D trigger, and
  * back in after it leaves. The trigger callbacks only pick the state. LateUpdate drives each timer
- * and returns to Idle when it finishes.
+ * and returns to Idle when it finishes and the alpha has reached its end value.
  */
 using UnityEngine;
 
@@ -31,7 +31,7 @@ public class ForegroundFader : MonoBehaviour {
 			
 			case State.Fade:
 			SetAlpha(fadeTimer.InvRatio());
-			if(fadeTimer.Update(Time.deltaTime)){
+			if(fadeTimer.Update(Time.deltaTime) && this.mColor.a == 0){
 				SetAlpha(0);
 				this.fadeTimer.Reset();
 				this.showTimer.Reset();
@@ -41,7 +41,7 @@ public class ForegroundFader : MonoBehaviour {
 			
 			case State.Show:
 			SetAlpha(showTimer.Ratio());
-			if(showTimer.Update(Time.deltaTime)){
+			if(showTimer.Update(Time.deltaTime) && this.mColor.a == 1){
 				SetAlpha(1);
 				this.fadeTimer.Reset();
 				this.showTimer.Reset();
@@ -52,9 +52,9 @@ public class ForegroundFader : MonoBehaviour {
 	}	
 	
 	void SetAlpha(float alpha){
-		// Each call moves alpha only 5% toward the timer's value, so the fade lags its timer, and
-		// the final SetAlpha(0) or SetAlpha(1) is blended the same way.
-		this.mColor.a = this.mColor.a * 0.95f + alpha * 0.05f;
+		// Each call moves alpha 5% toward the timer's value, so the fade lags its timer, and onto
+		// it once within 0.01.
+		this.mColor.a = Mathf.Abs(alpha - this.mColor.a) < 0.01f ? alpha : this.mColor.a * 0.95f + alpha * 0.05f;
 		this.renderer.material.color = this.mColor;
 	}
 	

@@ -25,7 +25,7 @@ public class GUITextButton : MonoBehaviour {
 	}	
 	
 	void Update () {
-		if(state == State.Inactive){
+		if(state != State.Active){
 			return;
 		}		
 		

@@ -52,12 +52,12 @@ public class MessagePrompt : MonoBehaviour
             
             if(t.Ratio() > .75f)
             {
-                trans.position += Vector3.up * Time.fixedDeltaTime * .2f;
+                trans.position += Vector3.up * Time.deltaTime * .2f;
             }
             
             promptList[i].SetAlpha(1 - alpha);
             
-            if(t.Update(Time.fixedDeltaTime))
+            if(t.Update(Time.deltaTime))
             {
                 promptList.RemoveAt(i--);
                 DestroyImmediate(trans.gameObject);

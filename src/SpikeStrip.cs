@@ -72,7 +72,7 @@ public class SpikeStrip : BaseEntity {
     }
 
     public override void OnCollisionEvent(ColliderCallback.Type type, Collider2D mCollider, Collision2D collision) {
-        if (type == ColliderCallback.CollisionEnter) {
+        if (type == ColliderCallback.CollisionEnter && collision.gameObject == plink.gameObject) {
             plink.Kill();
         }
     }

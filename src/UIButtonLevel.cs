@@ -70,7 +70,7 @@ public class UIButtonLevel : UIComponent {
         gt.alignment = TextAlignment.Center;
         gt.font = font;
         gt.fontStyle = FontStyle.Bold;
-        gt.fontSize = (int) (mRect.size.y * txtScale);
+        gt.fontSize = (int) mRect.size.y;
         gt.text = TextUtil.FormatString(gt.text, gt, mRect);
         gt.lineSpacing = 1.5f;
     }

@@ -37,6 +37,7 @@ public class UIButtonToggle : UIComponent {
         uib.posRatio = posRatio;
         uib.sizeRatio = sizeRatio;
         uib.ReScaleAtCenter();
+        uiBehavior = uib;
     }
 
     void LateUpdate() {

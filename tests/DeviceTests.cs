@@ -12,7 +12,7 @@ public class DeviceTests : GameTest {
 	Vector3 PPos { get => P.transform.position; set => P.transform.position = value; }
 	Vector2 PVel { get => P.rigidbody2D.velocity; set => P.rigidbody2D.velocity = value; }
 
-	static AudioClip Clip() => new AudioClip("clip", 1f);
+	static AudioClip Clip(string n = "clip") => new AudioClip(n, 1f);
 	static GameObject O(string n, float x = 0, float y = 0, GameObject parent = null, params Type[] cs) {
 		var g = new GameObject(n);
 		if (parent) g.transform.parent = parent.transform;
@@ -61,20 +61,22 @@ public class DeviceTests : GameTest {
 		O("Collider", 0, 0, O("Button", 0, 0, g, typeof(Renderer)), typeof(BoxCollider2D));
 		O("Arrow", 0, 1, g, typeof(Renderer)); O("LoadOrigin", 0, 0, g); O("Load_Top", 0, 0, g);
 		var s = g.AddComponent<S>(); s.poweredEntity = es; s.lineMaterial = new Material("line");
-		s.audioClick = s.audioOn = s.audioOff = Clip();
+		s.audioClick = Clip("click"); s.audioOn = Clip("on"); s.audioOff = Clip("off");
 		if (s is PowerTimer t) t.audioBleep = Clip();
 		return s;
 	}
 	void Hit(PowerSwitch s) { PPos = s.transform.FindChild("Button").FindChild("Collider").position; }
 
-	[Fact] // 13: a switch powers its device and lights its line; one set to Off powers its device off
+	[Fact] // 13: a switch powers its device, plays its click and on sounds and lights its line; one set to Off powers its device off
 	public void Job13_PowerSwitch() {
 		PoweredEntity a = null, b = null; PowerSwitch on = null, off = null;
 		Scene(() => { a = Ent(5, 5); b = Ent(-5, 5); b.power = On; on = Switch<PowerSwitch>(3, 0, a); off = Switch<PowerSwitch>(-3, 0, b); off.turn = PowerSwitch.Turn.Off; });
 		Step(2);
 		var line = on.GetComponentInChildren<LineRenderer>();
 		Assert.Equal(0f, line.startColor.a);
-		Hit(on); StepSeconds(1.2f);
+		Hit(on); StepSeconds(0.6f);
+		Assert.Equal(new[] { 0.2f, 0.3f }, Array.ConvertAll(on.GetComponents<AudioSource>(), x => x.volume));
+		StepSeconds(0.6f);
 		Assert.True(a.IsOn()); Assert.Equal(1f, line.startColor.a);
 		Hit(off); StepSeconds(1.2f);
 		Assert.False(b.IsOn()); Assert.Equal(0f, off.GetComponentInChildren<LineRenderer>().startColor.a);
@@ -114,16 +116,18 @@ public class DeviceTests : GameTest {
 		Assert.True(b.IsOn()); Assert.Equal(P.transform, Cam.target); Assert.Equal(PowerPad.State.Off, pad.state);
 	}
 
-	[Fact] // 14: a door closes without power, crushing the player (a life lost), and opens with it
+	[Fact] // 14: a door closes without power, crushing the player (a life lost) and not for a crate in it, and opens with it
 	public void Job14_Door() {
 		DoorBehavior d = null;
 		Scene(() => {
 			var g = O("Door"); O("Origin1", 0, 1, g); O("Origin2", 0, -1, g); T(O("KillZone", 0, 0, g));
 			d = g.AddComponent<DoorBehavior>(); d.state = DoorBehavior.State.Open; d.power = On;
-		});
+			O("Crate", 0, 0, null, typeof(Rigidbody2D), typeof(CircleCollider2D));
+		}, 0, 10, 0);
 		StepSeconds(1); Assert.Equal(5, Lives);
 		d.SetPower(false); StepSeconds(1.5f); Assert.Equal(DoorBehavior.State.Closing, d.state);
-		StepSeconds(3); Assert.Equal(DoorBehavior.State.Closed, d.state); Assert.Equal(4, Lives);
+		StepSeconds(3); Assert.Equal(DoorBehavior.State.Closed, d.state); Assert.Equal(5, Lives);
+		PPos = Vector3.zero; Step(2); Assert.Equal(4, Lives);
 		d.SetPower(true); StepSeconds(4.5f);
 		Assert.Equal(DoorBehavior.State.Open, d.state); Assert.True(d.transform.FindChild("Origin1").localScale.y < 0.5f);
 	}
@@ -136,7 +140,7 @@ public class DeviceTests : GameTest {
 		return r;
 	}
 
-	[Fact] // 14: a death ray kills while on, not while off
+	[Fact] // 14: a death ray kills while on, not while off, and kills one standing in it as it powers on
 	public void Job14_DeathRay() {
 		DeathRay r = null;
 		Scene(() => r = Ray(4, 0, 0, 0, 4));
@@ -145,6 +149,11 @@ public class DeviceTests : GameTest {
 		PPos = Vector3.zero; r.SetPower(true); StepSeconds(0.5f);
 		PPos = new Vector3(4, 2, 0); Step(2);
 		Assert.Equal(4, Lives);
+		r.SetPower(false); StepSeconds(3); // respawned, with the level's gravity back
+		Physics2D.gravity = Vector2.zero; PVel = Vector2.zero; PPos = new Vector3(4, 2, 0); StepSeconds(0.5f);
+		Assert.Equal(4, Lives);
+		r.SetPower(true); StepSeconds(0.5f);
+		Assert.Equal(3, Lives);
 	}
 
 	[Fact] // 14: a ray laid along x kills near its far end, and not beside it
@@ -253,8 +262,10 @@ public class DeviceTests : GameTest {
 		Scene(() => r = T(O("Fg", 0, 0, null, typeof(Renderer), typeof(ForegroundFader))).renderer, 0, 5, 0);
 		Step(); PPos = Vector3.zero; StepSeconds(1.5f);
 		float a = r.material.color.a; Assert.True(a < 0.7f);
+		StepSeconds(2); Assert.Equal(0f, r.material.color.a);
 		PPos = new Vector3(5, 0, 0); StepSeconds(3.5f);
 		Assert.True(r.material.color.a > a + 0.3f);
+		StepSeconds(2); Assert.Equal(1f, r.material.color.a);
 	}
 
 	[Fact] // 17: TextFadeRegion fades by distance; TextFadeTimed fades out once the player turns away
@@ -318,7 +329,7 @@ public class DeviceTests : GameTest {
 		Assert.Equal(4, seen.Count);
 	}
 
-	[Fact] // 20: DeviceBuilder lays and clears a spike strip's spikes; UIBuilder builds and clears a frame
+	[Fact] // 20: DeviceBuilder lays and clears a spike strip's spikes; UIBuilder builds and clears a frame; a toggle built at runtime shows
 	public void Job20_BuildHelpers() {
 		SpikeStrip s = null; DeviceBuilder db = null; UIBuilder ui = null;
 		Scene(() => {
@@ -338,6 +349,11 @@ public class DeviceTests : GameTest {
 		for (int i = 0; i < ft.childCount; i++) names.Add(ft.GetChild(i).name + ft.GetChild(i).GetComponent<UIComponent>().uiName);
 		Assert.Equal(new[] { "_button[A]A", "_button[B]B", "_button[V]V", "_panel[P]P" }, names);
 		ui.ClearUI(); Assert.Equal(0, ft.childCount);
+		var f2 = new GameObject("Frame2").AddComponent<UIFrame>(); // built while the scene runs
+		f2.buttons = new UIFrame.Button[0]; f2.panels = new UIFrame.Panel[0]; f2.toggles = new[] { new UIFrame.Toggle { name = "V", globalSwitch = "volume", sizeRatio = Vector2.one } };
+		f2.BuildUI(); Step(2);
+		var v = f2.transform.FindChild("_button[V]").guiTexture; Assert.False(v.enabled);
+		f2.ShowUI(); Step(30); Assert.True(v.enabled);
 	}
 
 	[Fact] // 21: a stasis pad's loop fades in, fades out and stops with the volume on; silent with it off

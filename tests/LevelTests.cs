@@ -147,6 +147,13 @@ public class LevelTests : GameTest {
 	public void Job11_SpikesCostALifeAndTheLastOneFailsTheLevel() {
 		var h = Level();
 		PlinkController p = P;
+		// A crate that falls on the spikes costs no life.
+		var crate = new GameObject("Crate");
+		crate.AddComponent<Rigidbody2D>().velocity = new Vector2(0f, -20f); crate.AddComponent<CircleCollider2D>();
+		crate.transform.position = new Vector3(5f, Scenes.SpikeY + 1f, 0f);
+		h.Run("wait 0.2");
+		Assert.True(crate.transform.position.y < Scenes.SpikeY - 1f);
+		Assert.Equal(5, Lives);
 		h.Run("drag 0.6 0.8");
 		Assert.True(Energy < 1f);
 		Until(() => Lives == 4);
