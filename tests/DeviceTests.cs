@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static UnityEngine.EngineHost;
 
-// Jobs 13, 14 and 17 to 21: level devices and scene scripts, each built as its prefab holds it.
+// Level devices and scene scripts, each built as its prefab holds it.
 public class DeviceTests : GameTest {
 	const PoweredEntity.Power On = PoweredEntity.Power.On;
 	PlinkController P; CameraController Cam; MainScript MS;
@@ -67,8 +67,8 @@ public class DeviceTests : GameTest {
 	}
 	void Hit(PowerSwitch s) { PPos = s.transform.FindChild("Button").FindChild("Collider").position; }
 
-	[Fact] // 13: a switch powers its device, plays its click and on sounds and lights its line; one set to Off powers its device off
-	public void Job13_PowerSwitch() {
+	[Fact] // A switch powers its device, plays its click and on sounds and lights its line; one set to Off powers its device off
+	public void PowerSwitchTurnsItsDevicesOnOrOff() {
 		PoweredEntity a = null, b = null; PowerSwitch on = null, off = null;
 		Scene(() => { a = Ent(5, 5); b = Ent(-5, 5); b.power = On; on = Switch<PowerSwitch>(3, 0, a); off = Switch<PowerSwitch>(-3, 0, b); off.turn = PowerSwitch.Turn.Off; });
 		Step(2);
@@ -82,8 +82,8 @@ public class DeviceTests : GameTest {
 		Assert.False(b.IsOn()); Assert.Equal(0f, off.GetComponentInChildren<LineRenderer>().startColor.a);
 	}
 
-	[Fact] // 13: a timer powers back after its duration; a clock cycles its device and beam
-	public void Job13_PowerTimerAndClock() {
+	[Fact] // A timer powers back after its duration; a clock cycles its device and beam
+	public void PowerTimerAndClockCycleTheirDevices() {
 		PoweredEntity a = null, b = null; PowerTimer t = null; Renderer beam = null;
 		Scene(() => {
 			a = Ent(5, 5); b = Ent(-5, 5); t = Switch<PowerTimer>(3, 0, a); t.duration = 2;
@@ -98,8 +98,8 @@ public class DeviceTests : GameTest {
 		Assert.True(b.IsOn());
 	}
 
-	[Fact] // 13: a power pad holds the player; a click on its button powers each device in turn, camera on it
-	public void Job13_PowerPad() {
+	[Fact] // A power pad holds the player; a click on its button powers each device in turn, camera on it
+	public void PowerPadPowersEachDeviceInTurn() {
 		PoweredEntity a = null, b = null; PowerPad pad = null;
 		Scene(() => {
 			a = Ent(8, 0); b = Ent(-8, 0);
@@ -116,8 +116,8 @@ public class DeviceTests : GameTest {
 		Assert.True(b.IsOn()); Assert.Equal(P.transform, Cam.target); Assert.Equal(PowerPad.State.Off, pad.state);
 	}
 
-	[Fact] // 14: a door closes without power, crushing the player (a life lost) and not for a crate in it, and opens with it
-	public void Job14_Door() {
+	[Fact] // A door closes without power, crushing the player (a life lost) and not for a crate in it, and opens with it
+	public void DoorCrushesOnlyThePlayer() {
 		DoorBehavior d = null;
 		Scene(() => {
 			var g = O("Door"); O("Origin1", 0, 1, g); O("Origin2", 0, -1, g); T(O("KillZone", 0, 0, g));
@@ -140,8 +140,8 @@ public class DeviceTests : GameTest {
 		return r;
 	}
 
-	[Fact] // 14: a death ray kills while on, not while off, and kills one standing in it as it powers on
-	public void Job14_DeathRay() {
+	[Fact] // A death ray kills while on, not while off, and kills one standing in it as it powers on
+	public void DeathRayKillsOnlyWhileOn() {
 		DeathRay r = null;
 		Scene(() => r = Ray(4, 0, 0, 0, 4));
 		Step(); PPos = new Vector3(4, 2, 0); StepSeconds(0.5f);
@@ -156,8 +156,8 @@ public class DeviceTests : GameTest {
 		Assert.Equal(3, Lives);
 	}
 
-	[Fact] // 14: a ray laid along x kills near its far end, and not beside it
-	public void Job14_DeathRayLaidSideways() {
+	[Fact] // A ray laid along x kills near its far end, and not beside it
+	public void DeathRayLaidSidewaysKillsAlongItsLength() {
 		DeathRay r = null;
 		Scene(() => r = Ray(0, -4, 0, 4, 0), 0, 0, 5);
 		Step(); r.SetPower(true); StepSeconds(0.5f);
@@ -165,8 +165,8 @@ public class DeviceTests : GameTest {
 		PPos = new Vector3(3, 0, 0); Step(2); Assert.Equal(4, Lives);
 	}
 
-	[Fact] // 14: a force lift carries the player held in it to its end
-	public void Job14_ForceLift() {
+	[Fact] // A force lift carries the player held in it to its end
+	public void ForceLiftCarriesThePlayerToItsEnd() {
 		Scene(() => {
 			var g = O("ForceLift"); O("Origin", 0, 0, g); T(O("Lift", 0, 0, g)); O("StartPoint", 0, 0, g); O("EndPoint", 0, 8, g);
 			var f = g.AddComponent<ForceLift>(); f.power = On; f.speed = 3; f.audio = Clip();
@@ -175,8 +175,8 @@ public class DeviceTests : GameTest {
 		StepSeconds(3); Assert.InRange(PPos.y, 6.4f, 7.1f);
 	}
 
-	[Fact] // 14: a force wall turns back a player moving into it
-	public void Job14_ForceWall() {
+	[Fact] // A force wall turns back a player moving into it
+	public void ForceWallTurnsThePlayerBack() {
 		Scene(() => {
 			var g = O("Wall"); O("Particles", 0, 0, T(O("Origin", 0, 0, g)), typeof(ParticleSystem));
 			O("StartPoint", -2, 0, g, typeof(ParticleSystem)); O("EndPoint", 2, 0, g, typeof(ParticleSystem)); O("Arrow", 0, 0, g, typeof(Renderer));
@@ -186,8 +186,8 @@ public class DeviceTests : GameTest {
 		Assert.True(PVel.y > 2); Assert.True(PPos.y > 1.5f);
 	}
 
-	[Fact] // 14: a field force pushes a body inside it along its up
-	public void Job14_FieldForce() {
+	[Fact] // A field force pushes a body inside it along its up
+	public void FieldForcePushesAlongItsUp() {
 		Scene(() => {
 			var g = O("Field"); var o = T(O("Origin", 0, 2, g)); o.transform.localScale = new Vector3(1, 4, 1); O("Particles", 0, 0, o, typeof(ParticleSystem));
 			var f = g.AddComponent<FieldForce>(); f.power = On; f.force = 20; f.clip = Clip();
@@ -201,8 +201,8 @@ public class DeviceTests : GameTest {
 		var s = g.AddComponent<StasisPad>(); s.power = On; s.clip = Clip(); return s;
 	}
 
-	[Fact] // 14: a stasis pad holds the player while on and lets go when off
-	public void Job14_StasisPad() {
+	[Fact] // A stasis pad holds the player while on and lets go when off
+	public void StasisPadHoldsThePlayerWhileOn() {
 		StasisPad s = null;
 		Scene(() => s = Stasis(), 0, 0, 0.5f);
 		PVel = new Vector2(3, 0); StepSeconds(1.5f);
@@ -217,8 +217,8 @@ public class DeviceTests : GameTest {
 		var t = g.AddComponent<Teleportal>(); t.clip = Clip(); return t;
 	}
 
-	[Fact] // 14: a teleportal moves a body to its exit, turned, and not while the exit is off
-	public void Job14_Teleportal() {
+	[Fact] // A teleportal moves a body to its exit, turned, and not while the exit is off
+	public void TeleportalMovesABodyToItsExit() {
 		Teleportal a = null, b = null;
 		Scene(() => { a = Portal(0, 0); b = Portal(10, -90); a.exitPortal = b; a.power = On; }, 0, 0, 2);
 		PVel = new Vector2(0, -5); StepSeconds(1);
@@ -229,8 +229,8 @@ public class DeviceTests : GameTest {
 		Assert.True(PVel.x > 4 && Math.Abs(PVel.y) < 0.5f); Assert.Equal(270f, P.transform.eulerAngles.z, 1);
 	}
 
-	[Fact] // 17: the camera follows its target; leaving a zoom region's collider eases to its zoom
-	public void Job17_CameraFollowAndZoomRegion() {
+	[Fact] // The camera follows its target; leaving a zoom region's collider eases to its zoom
+	public void CameraFollowsAndZoomRegionSetsZoom() {
 		Scene(() => { var g = O("Zoom"); T(O("Collider1", -5, 0, g, typeof(Renderer))); T(O("Collider2", 5, 0, g, typeof(Renderer))); g.AddComponent<CameraZoomModify>(); }, 0, 6, 3);
 		StepSeconds(2);
 		Assert.True(Vector3.Distance(Cam.transform.position, new Vector3(6, 4, -10)) < 0.01f);
@@ -241,23 +241,23 @@ public class DeviceTests : GameTest {
 		Assert.Equal(16f, Cam.distance);
 	}
 
-	[Fact] // 17: ImpactModify caps the speed of a body that hits it
-	public void Job17_ImpactModify() {
+	[Fact] // ImpactModify caps the speed of a body that hits it
+	public void ImpactModifyCapsSpeed() {
 		Scene(() => O("Impact", 0, 0, null, typeof(BoxCollider2D), typeof(ImpactModify)), 0, 0, 2);
 		PVel = new Vector2(0, -10); Step(10);
 		Assert.Equal(4f, PVel.magnitude, 3); Assert.True(PVel.y < 0);
 	}
 
-	[Fact] // 17: near the finish, the fog and the background blend toward the end colour
-	public void Job17_FogBlend() {
+	[Fact] // Near the finish, the fog and the background blend toward the end colour
+	public void FogBlendsNearTheFinish() {
 		Scene(() => O("LevelFinish", 100, 0), 2);
 		Step(); Assert.Equal(0.15f, RenderSettings.fogColor.b, 3);
 		PPos = new Vector3(75, 0, 0); Step();
 		Assert.Equal(0.275f, RenderSettings.fogColor.b, 3); Assert.Equal(RenderSettings.fogColor, Camera.main.backgroundColor);
 	}
 
-	[Fact] // 17: a foreground fades while the player is inside and shows again after
-	public void Job17_ForegroundFader() {
+	[Fact] // A foreground fades while the player is inside and shows again after
+	public void ForegroundFadesWhileThePlayerIsInside() {
 		Renderer r = null;
 		Scene(() => r = T(O("Fg", 0, 0, null, typeof(Renderer), typeof(ForegroundFader))).renderer, 0, 5, 0);
 		Step(); PPos = Vector3.zero; StepSeconds(1.5f);
@@ -268,8 +268,8 @@ public class DeviceTests : GameTest {
 		StepSeconds(2); Assert.Equal(1f, r.material.color.a);
 	}
 
-	[Fact] // 17: TextFadeRegion fades by distance; TextFadeTimed fades out once the player turns away
-	public void Job17_TextFades() {
+	[Fact] // TextFadeRegion fades by distance; TextFadeTimed fades out once the player turns away
+	public void TextFadesByDistanceAndTime() {
 		TextMesh reg = null, tim = null;
 		Scene(() => { reg = O("Reg", 2, 0, null, typeof(TextMesh), typeof(TextFadeRegion)).GetComponent<TextMesh>(); tim = O("Tim", -2, 0, null, typeof(TextMesh), typeof(TextFadeTimed)).GetComponent<TextMesh>(); });
 		StepSeconds(1);
@@ -278,8 +278,8 @@ public class DeviceTests : GameTest {
 		Assert.True(reg.color.a < 0.05f); Assert.Equal(0f, tim.color.a); Assert.False(tim.GetComponent<TextFadeTimed>().enabled);
 	}
 
-	[Fact] // 17: an activated GUITextButton loads its level when clicked
-	public void Job17_GUITextButton() {
+	[Fact] // An activated GUITextButton loads its level when clicked
+	public void TextButtonLoadsItsLevel() {
 		GUITextButton b = null;
 		RegisterScene("Target", () => O("X"));
 		Scene(() => { b = O("Btn", 3, 0, null, typeof(TextMesh), typeof(BoxCollider2D)).AddComponent<GUITextButton>(); b.level = "Target"; });
@@ -291,8 +291,8 @@ public class DeviceTests : GameTest {
 		Assert.Equal("Target", Application.loadedLevelName);
 	}
 
-	[Fact] // 17: a PositionSetter places its object at its screen point, at the camera's distance
-	public void Job17_PositionSetter() {
+	[Fact] // A PositionSetter places its object at its screen point, at the camera's distance
+	public void PositionSetterPlacesAtItsScreenPoint() {
 		PositionSetter s = null;
 		Scene(() => { s = O("Pos", 9, 9).AddComponent<PositionSetter>(); s.posRatio = new Vector2(0.75f, 0.25f); });
 		Step();
@@ -300,8 +300,8 @@ public class DeviceTests : GameTest {
 		Assert.True(Vector3.Distance(new Vector3(0.5f * h * Screen.width / Screen.height, -0.5f * h, 0), s.transform.position) < 1e-4f);
 	}
 
-	[Fact] // 18: the ending locks the player, zooms out after its delay and loads the intro
-	public void Job18_Ending() {
+	[Fact] // The ending locks the player, zooms out after its delay and loads the intro
+	public void EndingZoomsOutAndReturnsToTheIntro() {
 		RegisterScene("IntroScene01", () => O("Intro"));
 		Scene(() => O("Ending", 0, 0, null, typeof(EndingScript)));
 		Step(); P.SetPathDelta(Vector2.right); P.Jump(); Step();
@@ -311,8 +311,8 @@ public class DeviceTests : GameTest {
 		StepSeconds(8); Assert.Equal("IntroScene01", Application.loadedLevelName);
 	}
 
-	[Fact] // 19: tiled texture animation, rotators and UV scrolling
-	public void Job19_AnimatedDecor() {
+	[Fact] // Tiled texture animation, rotators and UV scrolling
+	public void DecorAnimates() {
 		Material tile = new Material("tile"), uv = new Material("uv"); Transform rot = null, auto = null;
 		Scene(() => {
 			O("Tile", 0, 0, null, typeof(Renderer), Type.GetType("AnimateTiledTexture, Scripts")).renderer.sharedMaterial = tile;
@@ -329,8 +329,8 @@ public class DeviceTests : GameTest {
 		Assert.Equal(4, seen.Count);
 	}
 
-	[Fact] // 20: DeviceBuilder lays and clears a spike strip's spikes; UIBuilder builds and clears a frame; a toggle built at runtime shows
-	public void Job20_BuildHelpers() {
+	[Fact] // DeviceBuilder lays and clears a spike strip's spikes; UIBuilder builds and clears a frame; a toggle built at runtime shows
+	public void BuildersBuildAndClear() {
 		SpikeStrip s = null; DeviceBuilder db = null; UIBuilder ui = null;
 		Scene(() => {
 			var g = O("Spikes", 0, -5); O("Collider", 0, 0, g, typeof(BoxCollider2D)); O("StartPoint", 0, 0, g, typeof(Renderer)); O("EndPoint", 5, 0, g, typeof(Renderer));
@@ -356,8 +356,8 @@ public class DeviceTests : GameTest {
 		f2.ShowUI(); Step(30); Assert.True(v.enabled);
 	}
 
-	[Fact] // 21: a stasis pad's loop fades in, fades out and stops with the volume on; silent with it off
-	public void Job21_Sound() {
+	[Fact] // A stasis pad's loop fades in, fades out and stops with the volume on; silent with it off
+	public void SoundPlaysOnlyWithVolumeOn() {
 		StasisPad s = null;
 		Scene(() => s = Stasis(), 0, 0, 0.5f);
 		Step(); var src = s.GetComponent<AudioSource>();

@@ -45,7 +45,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job09_DragOnThePadAimsAndLaunchesSpendingEnergy() {
+	public void DragOnThePadAimsAndLaunchesSpendingEnergy() {
 		var h = Level();
 		PlinkController p = P;
 		var line = (LineRenderer)Host.Get(p.GetComponent<PathController>(), "mLineRenderer");
@@ -94,7 +94,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job10_CheckpointRechargesAndRespawnRestoresTheLevel() {
+	public void CheckpointRechargesAndRespawnRestoresTheLevel() {
 		var h = Level();
 		PlinkController p = P;
 		var cam = Camera.main.GetComponent<CameraController>();
@@ -144,7 +144,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job11_SpikesCostALifeAndTheLastOneFailsTheLevel() {
+	public void SpikesCostALifeAndTheLastOneFailsTheLevel() {
 		var h = Level();
 		PlinkController p = P;
 		// A crate that falls on the spikes costs no life.
@@ -184,7 +184,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job12_ReviveUsesASavedReviveAndPlaysOn() {
+	public void ReviveUsesASavedReviveAndPlaysOn() {
 		Seed(2);
 		var h = Level();
 		h.Run("wait 15");
@@ -210,7 +210,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job15_OrbsCountAndTheFinishSavesEachBestAndUnlocks() {
+	public void OrbsCountAndTheFinishSavesEachBestAndUnlocks() {
 		var h = Level();
 		// A slow run: one fall on the spikes first, then both orbs and the finish.
 		Until(() => Lives == 4);
@@ -253,7 +253,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job16_PauseMenuStopsTimeAndLeads() {
+	public void PauseMenuStopsTimeAndLeads() {
 		var h = Level();
 		h.Run("click Pause");
 		Assert.Equal("Menu", Host.CurrentFrame());
@@ -290,7 +290,7 @@ public class LevelTests : GameTest {
 	}
 
 	[Fact]
-	public void Job07_ShopSellsRevivesOnlyWhenPaid() {
+	public void ShopSellsRevivesOnlyWhenPaid() {
 		var h = new Host();
 		h.Start();
 		string log = Out(() => h.Run("click Shop"));

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Tgs = GiftizBinding.GiftizButtonState;
 
-// The intro scene's menu jobs (DESIGN.md jobs 1-6 and 8), played through the example's Host.
+// The intro scene's menus, settings, rating, reward button and play time, played through the example's Host.
 public class MenuTests : GameTest {
 	// Seeds PlayerPrefs, then starts a launch: the intro runs until the main menu (or Rate) shows.
 	static Host Launch(params (string k, int v)[] prefs) {
@@ -17,7 +17,7 @@ public class MenuTests : GameTest {
 	static int P(string key) { return PlayerPrefs.GetInt(key); }
 	static string Tex(string ui) { return Host.Visible(ui)?.guiTexture.texture.name; }
 
-	// Job 1: a first launch saves the defaults and shows Main only once the intro has run; a second keeps them.
+	// A first launch saves the defaults and shows Main only once the intro has run; a second keeps them.
 	[Fact]
 	public void FirstLaunchSavesDefaultsAndShowsMainAfterIntro_SecondKeepsSaved() {
 		Scenes.Register();
@@ -40,7 +40,7 @@ public class MenuTests : GameTest {
 		Assert.Equal(bucket, P("rateOnStart"));
 	}
 
-	// Job 2: Play, Settings, About open their frames, Exit asks, and the back key goes to each fallback.
+	// Play, Settings, About open their frames, Exit asks, and the back key goes to each fallback.
 	[Fact]
 	public void MenuNavigation() {
 		var h = Launch();
@@ -71,7 +71,7 @@ public class MenuTests : GameTest {
 		Assert.Equal(fps, GameObject.FindWithTag("FPS").GetComponent<GUIText>().enabled);
 	}
 
-	// Job 3: each toggle changes its value and what it drives; the values hold in a level and a new launch.
+	// Each toggle changes its value and what it drives; the values hold in a level and a new launch.
 	[Fact]
 	public void SettingsTogglesDriveTheirValuesAndAreKept() {
 		var h = Launch();
@@ -95,7 +95,7 @@ public class MenuTests : GameTest {
 
 	}
 
-	// Job 4: unlocked levels show their saved stars, locked ones a lock; a click loads an unlocked level.
+	// Unlocked levels show their saved stars, locked ones a lock; a click loads an unlocked level.
 	[Fact]
 	public void LevelSelectShowsStarsAndLoadsOnlyUnlockedLevels() {
 		var h = Launch(("volume", 1), ("levels", 2), ("Level1Stars", 3));
@@ -108,7 +108,7 @@ public class MenuTests : GameTest {
 		Assert.Contains("prompt: LOADING...", h.Run("look"));
 	}
 
-	// Job 5: Rate shows after more than 600 s of play since the last answer, on a start that matches the bucket.
+	// Rate shows after more than 600 s of play since the last answer, on a start that matches the bucket.
 	[Fact]
 	public void RatePromptFollowsPlayTimeBucketAndAnswers() {
 		Launch(("volume", 1), ("rateOnStart", 1), ("playTime", 600));
@@ -137,7 +137,7 @@ public class MenuTests : GameTest {
 		Assert.Equal("Main", Host.CurrentFrame());
 	}
 
-	// Job 6: the Giftiz button shows the service's state (also after finishing level 3), and a click tells the service.
+	// The Giftiz button shows the service's state (also after finishing level 3), and a click tells the service.
 	[Fact]
 	public void GiftizButtonFollowsServiceState() {
 		GiftizBinding.giftizButtonState = Tgs.BUTTON_STATE_ATTENTION;
@@ -158,7 +158,7 @@ public class MenuTests : GameTest {
 		return int.Parse(hit.Split(", ")[1]) / 1000;
 	}
 
-	// Job 8: leaving a scene (a level load, a quit) adds its whole seconds to the play time and logs it.
+	// Leaving a scene (a level load, a quit) adds its whole seconds to the play time and logs it.
 	[Fact]
 	public void LeavingASceneAddsPlayTimeAndLogsScreenAndDuration() {
 		GoogleAnalyticsV3.dispatched.Clear();
