@@ -53,10 +53,10 @@ public class FileHandler : MonoBehaviour {
 	private void LoadPlayerPrefs () {
 		// A stored 1 means on. Any other value, including the 0 that a missing key reads as, turns
 		// the setting off.
-		MainScript.Instance.SetVolume			(PlayerPrefs.GetInt ("volume")			==1 ? true : false);
-		MainScript.Instance.SetGraphics			(PlayerPrefs.GetInt ("goodGFX")			==1 ? true : false);
-		MainScript.Instance.SetFPS				(PlayerPrefs.GetInt ("showFPS")			==1 ? true : false);
-		MainScript.Instance.SetRightHanded		(PlayerPrefs.GetInt ("rightHanded")		==1 ? true : false);
+		MainScript.Instance.SetVolume			(PlayerPrefs.GetInt ("volume")			==1);
+		MainScript.Instance.SetGraphics			(PlayerPrefs.GetInt ("goodGFX")			==1);
+		MainScript.Instance.SetFPS				(PlayerPrefs.GetInt ("showFPS")			==1);
+		MainScript.Instance.SetRightHanded		(PlayerPrefs.GetInt ("rightHanded")		==1);
 		MainScript.Instance.unlockedLevels = PlayerPrefs.GetInt ("levels");
 		MainScript.Instance.SetRevives			(PlayerPrefs.GetInt ("revives"));
 	}
@@ -137,10 +137,10 @@ public class FileHandler : MonoBehaviour {
 			if (keyPair.Length<2) continue;
 			print ("Key: "+keyPair[0]+", Value: "+keyPair[1]);
 			switch (keyPair[0]) {
-				case "volume"		:MainScript.Instance.SetVolume			(keyPair[1].Equals("true") ? true : false);	break;
-				case "gfx"			:MainScript.Instance.SetGraphics		(keyPair[1].Equals("true") ? true : false);	break;
-				case "fps"			:MainScript.Instance.SetFPS				(keyPair[1].Equals("true") ? true : false);	break;
-				case "righthanded"	:MainScript.Instance.SetRightHanded 	(keyPair[1].Equals("true") ? true : false); break;
+				case "volume"		:MainScript.Instance.SetVolume			(keyPair[1].Equals("true"));	break;
+				case "gfx"			:MainScript.Instance.SetGraphics		(keyPair[1].Equals("true"));	break;
+				case "fps"			:MainScript.Instance.SetFPS				(keyPair[1].Equals("true"));	break;
+				case "righthanded"	:MainScript.Instance.SetRightHanded 	(keyPair[1].Equals("true")); break;
 				case "levels"		:MainScript.Instance.unlockedLevels = int.Parse(keyPair [1]);				break;
 				case "revives"		:MainScript.Instance.SetRevives(int.Parse(keyPair [1]));					break;
 			}

@@ -73,9 +73,9 @@ public class MainScript : MonoBehaviour {
 
 	void Awake () {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
-		mScreen.Set ((float)Screen.width, (float)Screen.height);
+		mScreen.Set (Screen.width, Screen.height);
 		mAspect = mScreen.x/mScreen.y;
-		Physics2D.gravity = new Vector2 (0f, -9.8100004f);
+		Physics2D.gravity = new Vector2 (0f, -9.81f);
 		Physics.gravity = Vector3.down * 9.81f;
 		deviceID = SystemInfo.deviceUniqueIdentifier;
 		// Level scenes are those with a positive next-level number, and only they get fog, a

@@ -25,11 +25,11 @@ public class PathController : MonoBehaviour
 			var path = (GameObject)Instantiate(pathPrefab); 
 
 			// Scale and Color of Particles
-			var s = ((float)(pathCount - i) / (float)pathCount) * 0.5f + 1.1f;
+			var s = ((float)(pathCount - i) / pathCount) * 0.5f + 1.1f;
 			path.transform.localScale = new Vector3(s, s, 0f);
 
 			// 0.5f ~ 0f
-			var c = Mathf.Pow(0.5f - (float)i / (float)pathCount * 0.5f, 2f);
+			var c = Mathf.Pow(0.5f - (float)i / pathCount * 0.5f, 2f);
 			var newColor = new Color(c, 1.0f - c, 1f, c);
 			path.renderer.material.SetColor("_TintColor", newColor);
 

@@ -61,7 +61,7 @@ public class PowerSwitch : BaseEntity {
         plink = GameObject.FindGameObjectWithTag("Player").GetComponent<PlinkController>();
 
         BuildLineRenderers();
-        SetDevicePower((turn == Turn.On) ? false : true , false);
+        SetDevicePower(turn != Turn.On, false);
     }
 
     private void BuildLineRenderers() {
@@ -104,7 +104,7 @@ public class PowerSwitch : BaseEntity {
         }
 
         if (type == ColliderCallback.CollisionEnter) {
-            SetDevicePower(turn == Turn.On ? true : false, true);
+            SetDevicePower(turn == Turn.On, true);
         }
     }
 
@@ -126,10 +126,10 @@ public class PowerSwitch : BaseEntity {
 
         particle.startColor = on ? new Color(0f, 1f, 0f) : new Color(1f, 0f, 0f);
 
-        bool dir =  ((on           ? false : true) && turn == Turn.On ||
+        bool dir =  (!on && turn == Turn.On ||
                      (on && turn == Turn.Off));
         state = (dir ? State.Up : State.Down);
-        arrow.renderer.enabled = (dir ? true : false);
+        arrow.renderer.enabled = dir;
     }
 
     ///////////////////////////////////////////////////////////////////////////

@@ -58,7 +58,7 @@ public class PowerTimer : PowerSwitch {
                 audioTimer.Reset();
             }
             if (loadTimer.Update(Time.deltaTime)) {
-                SetDevicePower(turn == Turn.On ? false : true, true);
+                SetDevicePower(turn != Turn.On, true);
                 state = State.Done;
             }
             break;

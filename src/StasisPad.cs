@@ -26,7 +26,7 @@ public class StasisPad : PoweredEntity {
 
     protected override void OnPowerEvent(float ratio) {
         collider.localScale = Vector3.one*(ratio*1.5f);
-        particles.emissionRate = ((int)(ratio*8f));
+        particles.emissionRate = (int)(ratio*8f);
         particles.startSize = ratio;
     }
 

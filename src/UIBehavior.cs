@@ -54,7 +54,7 @@ public class UIBehavior : MonoBehaviour {
 			gui.pixelInset = ins;
 			// Textures shrunk to almost nothing are disabled, so a button scaled to zero is
 			// hidden.
-			gui.enabled = ins.size.magnitude > 0.05f ? true : false;
+			gui.enabled = ins.size.magnitude > 0.05f;
 		}	
 		foreach(GUIText gui in GetComponentsInChildren<GUIText>()){
 			gui.pixelOffset = offset;

@@ -60,10 +60,10 @@ public class UIPanel : UIComponent
     {
 		uiName = name;
         mRect = GetRect(posRatio, sizRatio);
-        GUITexture guiTxt = (GUITexture)gameObject.AddComponent<GUITexture>();
+        GUITexture guiTxt = gameObject.AddComponent<GUITexture>();
         guiTxt.texture = texture;
         
-        UIBehavior uibhv = (UIBehavior)gameObject.AddComponent<UIBehavior>();
+        UIBehavior uibhv = gameObject.AddComponent<UIBehavior>();
         uibhv.posRatio = posRatio;
         uibhv.sizeRatio = sizRatio;
         uibhv.sclPosRatio = sclPosRatio;
@@ -166,7 +166,7 @@ public class UIPanel : UIComponent
         newObject.transform.parent = transform;
         newObject.transform.position = new Vector3(0, 0, 12);
 
-        GUITexture guiTxt = (GUITexture)newObject.AddComponent<GUITexture>();
+        GUITexture guiTxt = newObject.AddComponent<GUITexture>();
         guiTxt.texture = MainScript.Instance.debugBorder;
 		guiTxt.pixelInset = rect;
 	}
