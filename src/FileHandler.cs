@@ -171,9 +171,7 @@ public class FileHandler : MonoBehaviour {
 			return;
 		}
 
-		string encryptedStr = EncryptString (msg);
-
-		sw.Write (encryptedStr);
+		sw.Write (EncryptString (msg));
 		sw.Close();
 	}
 	
@@ -181,8 +179,7 @@ public class FileHandler : MonoBehaviour {
 		StreamReader sr = File.OpenText(path);
 		string output = sr.ReadToEnd();
 		sr.Close();
-		string decryptedOutput = DecryptString (output);
-		return decryptedOutput;
+		return DecryptString (output);
 	}
 
 	private string EncryptString (string str) {

@@ -46,7 +46,6 @@ public class MessagePrompt : MonoBehaviour
         {
             Timer t = promptList[i].timer;
             Transform trans = promptList[i].mTransform;
-            Vector3 pos = promptList[i].startPos;
             
             float alpha = t.Ratio() < .75f ? 0f : (t.Ratio() - .75f) / .25f;
             

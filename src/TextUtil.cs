@@ -31,14 +31,11 @@ public static class TextUtil
 		{
 			return text;
 		}
-		string[] words;
-		string newText = string.Empty;
-		
 	    //Break the long line into seperate words.
-		words = text.Split(' ');
+		string[] words = text.Split(' ');
 
 	    //Create the newline string
-	    newText = string.Empty;
+	    string newText = string.Empty;
         
         for(int i=0;i<words.Length;++i)
 	    {

@@ -23,7 +23,6 @@ public class UIGrid : UIFrame {
     public override void BuildUI(){
         ClearUI();
 		
-        Vector2 screen = MainScript.Instance.mScreen;
         Vector2 size = new Vector2(1f / cols, 1f / rows);
 
         for(int y = 0; y < rows; y++){
