@@ -8,7 +8,8 @@ public class ColliderCallback : MonoBehaviour
 		OnStay,
 		OnExit
 	}
-	public const Type TriggerEnter = Type.OnEnter; public const Type CollisionEnter = Type.OnEnter;
+	public const Type TriggerEnter = Type.OnEnter;
+	public const Type CollisionEnter = Type.OnEnter;
 	
 	public virtual void OnCollisionEvent(Type type, Collider2D mCollider, Collision2D collision) {}
 	public virtual void OnTriggerEvent(Type type, Collider2D mCollider, Collider2D collider) {}

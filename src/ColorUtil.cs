@@ -9,11 +9,11 @@ public static class ColorUtil
     
 	public static Color InterpColor(Color c1, Color c2, Color result, float ratio)
 	{
-		float halfRatio = 1 - ratio;
-        result.r = c1.r * halfRatio + c2.r * ratio;
-        result.g = c1.g * halfRatio + c2.g * ratio;
-        result.b = c1.b * halfRatio + c2.b * ratio;
-        result.a = c1.a * halfRatio + c2.a * ratio;
+		float invRatio = 1 - ratio;
+        result.r = c1.r * invRatio + c2.r * ratio;
+        result.g = c1.g * invRatio + c2.g * ratio;
+        result.b = c1.b * invRatio + c2.b * ratio;
+        result.a = c1.a * invRatio + c2.a * ratio;
 		return result;
     }
 }

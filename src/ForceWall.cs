@@ -85,21 +85,21 @@ public class ForceWall : PoweredEntity
 		if(type == Type.OnEnter) 
 		{
 			dispDiff /= Time.fixedDeltaTime;
-			var ref2DNorm = plink.rigidbody2D.velocity - dispDiff;
+			var relVelocity = plink.rigidbody2D.velocity - dispDiff;
 
-			if(Vector2.Angle(ref2DNorm, normal) > 90f)
+			if(Vector2.Angle(relVelocity, normal) > 90f)
 			{
-				float velRatio = 0.4f - Mathf.Min(ref2DNorm.magnitude / 15f, 1f) * 0.4f;
-				plink.SetVelocity(Vector2Util.Reflect(ref2DNorm, normal), velRatio);
+				float velRatio = 0.4f - Mathf.Min(relVelocity.magnitude / 15f, 1f) * 0.4f;
+				plink.SetVelocity(Vector2Util.Reflect(relVelocity, normal), velRatio);
 				PlayNewAudio(clip, (1f - (velRatio / 0.4f)) * 0.5f, 1f - velRatio);
 			}
 		}
 		else if(type == Type.OnStay) 
 		{
 			dispDiff /= Time.fixedDeltaTime;
-			var ref2DNorm = plink.rigidbody2D.velocity - dispDiff;
+			var relVelocity = plink.rigidbody2D.velocity - dispDiff;
 
-			if(Vector2.Angle(ref2DNorm, normal) > 90f)
+			if(Vector2.Angle(relVelocity, normal) > 90f)
 				plink.AddVelocity(normal * (forceScaleStay *= 1.1f));
 		}
 		else forceScaleStay = 1f;

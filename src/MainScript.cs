@@ -222,9 +222,9 @@ public class MainScript : MonoBehaviour {
 		revives = r;
 		if (UIController.Instance != null) {
 			// The revive counter text is updated only when the UI and that panel exist.
-			UIPanel z = UIController.Instance.GetUIComponentInTree("ReviveIconText") as UIPanel;
-			if (z != null) {
-				z.SetText (""+r);
+			UIPanel reviveText = UIController.Instance.GetUIComponentInTree("ReviveIconText") as UIPanel;
+			if (reviveText != null) {
+				reviveText.SetText (""+r);
 			}
 		}
 	}

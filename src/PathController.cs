@@ -71,10 +71,10 @@ public class PathController : MonoBehaviour
 		acNormal += accumVel * 0.02f;
 		for ( int i = 0; i < pathCount; i++ ) 
 		{
-			var posV2 = new Vector3( acNormal.x , acNormal.y , 0f );
+			var stepV3 = new Vector3( acNormal.x , acNormal.y , 0f );
 			acNormal.x += Physics2D.gravity.x * 0.00021f;
 			acNormal.y += Physics2D.gravity.y * 0.00021f;
-			mLineRenderer.SetPosition( i , startV3 + posV2 * i );
+			mLineRenderer.SetPosition( i , startV3 + stepV3 * i );
 		}
 		mLineRenderer.renderer.enabled = true;
 

@@ -65,9 +65,9 @@ public class SpikeStrip : BaseEntity {
     ///////////////////////////////////////////////////////////////////////////
 
     public override void ClearEntity() {
-        Transform lineParent = transform.FindChild("_SpikeParent");
-        if (lineParent != null) {
-            DestroyImmediate(lineParent.gameObject);
+        Transform spikeParent = transform.FindChild("_SpikeParent");
+        if (spikeParent != null) {
+            DestroyImmediate(spikeParent.gameObject);
         }
     }
 

@@ -11,9 +11,9 @@ public static class Vector2Util
     
     public static Vector2 Rotate(Vector2 v, float r)
     {
-        float v1 = v.x;
+        float x = v.x;
         v.x = v.x * Mathf.Cos(r) - v.y * Mathf.Sin(r);
-        v.y = v1  * Mathf.Sin(r) + v.y * Mathf.Cos(r);
+        v.y = x * Mathf.Sin(r) + v.y * Mathf.Cos(r);
         return v;
     }
     
