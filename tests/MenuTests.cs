@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Tgs = GiftizBinding.GiftizButtonState;
+using ButtonState = GiftizBinding.GiftizButtonState;
 
 // The intro scene's menus, settings, rating, reward button and play time, played through the example's Host.
 public class MenuTests : GameTest {
@@ -140,7 +140,7 @@ public class MenuTests : GameTest {
 	// The Giftiz button shows the service's state (also after finishing level 3), and a click tells the service.
 	[Fact]
 	public void GiftizButtonFollowsServiceState() {
-		GiftizBinding.giftizButtonState = Tgs.BUTTON_STATE_ATTENTION;
+		GiftizBinding.giftizButtonState = ButtonState.BUTTON_STATE_ATTENTION;
 		var h = Launch(("volume", 1), ("levels", 3));
 		Assert.Equal("giftizWarning", Tex("Giftiz"));
 		h.RunAll("click Play\nclick Level03");
@@ -150,7 +150,7 @@ public class MenuTests : GameTest {
 		Assert.Equal(("IntroScene01", "giftizBadge"), (Application.loadedLevelName, Tex("Giftiz")));
 		string log = Out(() => h.Run("click Giftiz"));
 		Assert.Contains("Reward service: buttonClicked", log);
-		Assert.Equal(Tgs.BUTTON_STATE_NAKED, GiftizBinding.giftizButtonState);
+		Assert.Equal(ButtonState.BUTTON_STATE_NAKED, GiftizBinding.giftizButtonState);
 	}
 
 	static int TimingSeconds(string screen) {
